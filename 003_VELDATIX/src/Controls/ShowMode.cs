@@ -1,0 +1,11 @@
+namespace VELDATIX.Controls
+{
+    public enum ShowMode
+    {
+        /// <summary>
+        /// Value 0, so an unset ShowMode field defaults to More.
+        /// </summary>
+        More,
+        Fewer
+    }
+}
