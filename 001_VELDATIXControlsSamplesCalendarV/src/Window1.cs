@@ -12,6 +12,10 @@ using System.Windows.Threading;
 
 namespace VELDATIX.Controls.Samples.Calendar.VELDATIXForm {
     public partial class Window1 : VELDATIX.Shared.SkinnedWindow, System.Windows.Markup.IComponentConnector {
+        internal VELDATIX.Controls.Calendar picker;
+        internal VELDATIX.Controls.DateTimePicker pickerTheme;
+        private bool _contentLoaded;
+
         public Window1() {
             InitializeComponent();
         }

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using VELDATIX.Controls;
-using VELDATIX.Controls.DataObjects;
 using System.Windows.Media.Animation;
-using VELDATIX.Controls.Generic;
 
 namespace VELDATIX.Controls.Samples.NavigationBar.WPFForm
 {

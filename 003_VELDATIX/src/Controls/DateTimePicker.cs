@@ -18,7 +18,7 @@ namespace VELDATIX.Controls
     [LicenseProvider(typeof(VELDATIXLicenseProvider))]
     public class DateTimePicker : ComboBox
     {
-        System.Windows.Controls.Calendar _calendar;
+        Calendar _calendar;
         TextBox _dateTextBox;
 
         public static RoutedCommand TodayCommand = new RoutedCommand("Today", typeof(DateTimePicker));
@@ -73,7 +73,7 @@ namespace VELDATIX.Controls
         {
             base.OnApplyTemplate();
 
-            _calendar = this.GetTemplateChild("PART_Calendar") as System.Windows.Controls.Calendar;
+            _calendar = this.GetTemplateChild("PART_Calendar") as Calendar;
             _dateTextBox = this.GetTemplateChild("PART_EditableTextBox") as TextBox;
             // If the template has no PART_Calendar, nothing fails, but the drop-down stays open
             // after a pick.

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using VELDATIX.Controls.Common;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;
-using VELDATIX.Shared.Controls;
 
 namespace VELDATIX.Controls
 {

@@ -8,7 +8,9 @@ namespace VELDATIX.Controls.Common
     {
         public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
         {
-            // Every request gets a new licence with LicenseValidator's key; no argument is read.
+            // Checks the key, the trial or the activation for the context's usage mode; it throws
+            // when the control is refused, so only a checked request gets a licence.
+            LicenseValidator.CheckLicence(context.UsageMode);
             return new VELDATIXLicence(LicenseValidator.LicenceKey);
         }
     }
