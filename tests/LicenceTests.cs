@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Reflection;
 using VELDATIX.Controls.Common;
 using Xunit;
 
@@ -27,11 +28,21 @@ namespace VELDATIX.Tests
             Assert.False(LicenseValidator.IsLicenced);
         }
 
+        /// <summary>
+        /// Calls the internal ActivateLicence as ActivationWindow does. Reflection, because Mono
+        /// fails on the friend-assembly check of an assembly whose ThemeInfo needs WPF.
+        /// </summary>
+        private static bool ActivateLicence(string key)
+        {
+            MethodInfo activate = typeof(LicenseValidator).GetMethod("ActivateLicence", BindingFlags.Static | BindingFlags.NonPublic);
+            return (bool)activate.Invoke(null, new object[] { key });
+        }
+
         [Fact]
         public void KeyThatDoesNotVerifyIsNotActivated()
         {
-            Assert.False(LicenseValidator.ActivateLicence("bm90IGEga2V5"));
-            Assert.False(LicenseValidator.ActivateLicence(null));
+            Assert.False(ActivateLicence("bm90IGEga2V5"));
+            Assert.False(ActivateLicence(null));
             Assert.False(LicenseValidator.IsLicenced);
         }
     }

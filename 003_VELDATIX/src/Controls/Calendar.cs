@@ -610,10 +610,10 @@ namespace VELDATIX.Controls
             // The template must supply both polygon parts, because FindName returns null
             // otherwise.
             Polygon buttonPolygonLeft = (Polygon)Template.FindName("PART_PolygonLeft", this);
-            buttonPolygonLeft.MouseDown += new MouseButtonEventHandler(NextMonth);
+            buttonPolygonLeft.MouseDown += new MouseButtonEventHandler(PrevMonth);
 
             Polygon buttonPolygonRight = (Polygon)Template.FindName("PART_PolygonRight", this);
-            buttonPolygonRight.MouseDown += new MouseButtonEventHandler(PrevMonth);
+            buttonPolygonRight.MouseDown += new MouseButtonEventHandler(NextMonth);
         }
 
         private void PrevMonth(object sender, MouseButtonEventArgs e)

@@ -165,7 +165,7 @@ namespace VELDATIX.Controls {
 		private void DeterminedColor_Changed(Color color) {
 			HsvColor hsv = ColorUtility.ConvertRgbToHsv(color.R, color.G, color.B);
 			if(this.spectrumSlider != null)
-				this.spectrumSlider.Value=hsv.Hue;
+				this.spectrumSlider.Value=360-hsv.Hue;
 			// Saturation and value lie in 0–1 and are scaled to canvas pixels. Without a canvas
 			// the point stays in 0–1 units.
 			Point point = new Point(hsv.Saturation, 1-hsv.Value);

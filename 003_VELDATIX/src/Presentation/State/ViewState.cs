@@ -62,4 +62,14 @@ internal class ViewState : DependencyObject {
         set { SetValue(PanelVisibilityProperty, value); }
     }
 #endregion DependencyProperties
+#region BindingPaths
+
+    // The registered property names are hidden, so a binding by name finds no dependency property
+    // and gets no change notice; templates bind through these paths to the fields themselves.
+    public static readonly PropertyPath CaptionPath = new PropertyPath(CaptionProperty);
+    public static readonly PropertyPath IsExpandedPath = new PropertyPath(IsExpandedProperty);
+    public static readonly PropertyPath IsActivePath = new PropertyPath(IsActiveProperty);
+    public static readonly PropertyPath IsReadyPath = new PropertyPath(IsReadyProperty);
+    public static readonly PropertyPath PanelVisibilityPath = new PropertyPath(PanelVisibilityProperty);
+#endregion BindingPaths
 }}
