@@ -244,7 +244,7 @@ namespace VELDATIX.VirtualKeyboard.Samples.VS2010.CS
             ((Storyboard)Resources["hide"]).Begin();
         }
 
-        private void virtualKeyboard_KeyPressed(object sender, VELDATIXKeyEventArgs e)
+        private void virtualKeyboard_KeyPressed(object sender, VeldatixKeyEventArgs e)
         {
             // Enter hides the keyboard as if the text box had lost focus.
             if (e.Key.Equals(Key.ENTER)) ((Storyboard)Resources["hide"]).Begin();
