@@ -342,10 +342,10 @@ namespace VELDATIX.Controls
                 item.Caption = dayToAdd.Day.ToString();
                 item.LastUpdated = dayToAdd;
                 item.IsReady = dayToAdd.Month == calendar.CurrentMonth.Month;
-                // Only out-of-month cells receive the visibility value, and only here, so a change
-                // to VisibilityOutOfMontheDays shows on the next month change.
-                if (!item.IsReady)
-                    item.PanelVisibility = calendar.VisibilityOutOfMontheDays;
+                // Out-of-month cells receive the visibility value, and only here, so a change to
+                // VisibilityOutOfMontheDays shows on the next month change; the month's own days
+                // are shown again even where the cell was hidden for the previous month.
+                item.PanelVisibility = item.IsReady ? Visibility.Visible : calendar.VisibilityOutOfMontheDays;
                 item.IsActive = dayToAdd.Date == DateTime.Now.Date;
                 dayToAdd = dayToAdd.AddDays(1);
             }
