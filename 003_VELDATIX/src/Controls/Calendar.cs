@@ -242,7 +242,9 @@ namespace VELDATIX.Controls
                     Int32 selectedIndex = calendar.Items.IndexOf(selectedItem);
                     calendar.SelectedDates.Clear();
 
-                    if (currentMin < selectedIndex)
+                    // The click is compared with the anchor: the maximum of a backward range,
+                    // else the minimum.
+                    if ((calendar._selectionDirection == -1 ? currentMax : currentMin) < selectedIndex)
                     {
                         // The anchor stays at the end where the range started. Example: with index
                         // 10 selected, Shift-click 15 selects 10..15. Shift-click 12 then gives
@@ -638,8 +640,10 @@ namespace VELDATIX.Controls
 
             if (sender.MultiSelectEnabled)
             {
-                // Each indexer assignment raises a Replace change, so the grid is re-marked and
-                // SelectionChanged is raised once per date.
+                // The flags are cleared first, because with no selected dates no change re-marks
+                // the grid. Each indexer assignment raises a Replace change, so the grid is
+                // re-marked and SelectionChanged is raised once per date.
+                sender.UnselectAll();
                 for (Int32 i = 0; i < sender.SelectedDates.Count; i++)
                 {
                     sender.SelectedDates[i] = sender.SelectedDates[i].AddMonths(-1);
@@ -667,6 +671,7 @@ namespace VELDATIX.Controls
 
             if (sender.MultiSelectEnabled)
             {
+                sender.UnselectAll();
                 for (Int32 i = 0; i < sender.SelectedDates.Count; i++)
                 {
                     sender.SelectedDates[i] = sender.SelectedDates[i].AddMonths(+1);

@@ -164,8 +164,6 @@ namespace VELDATIX.Controls {
         
 		private void DeterminedColor_Changed(Color color) {
 			HsvColor hsv = ColorUtility.ConvertRgbToHsv(color.R, color.G, color.B);
-			if(this.spectrumSlider != null)
-				this.spectrumSlider.Value=360-hsv.Hue;
 			// Saturation and value lie in 0–1 and are scaled to canvas pixels. Without a canvas
 			// the point stays in 0–1 units.
 			Point point = new Point(hsv.Saturation, 1-hsv.Value);
@@ -173,6 +171,11 @@ namespace VELDATIX.Controls {
 				point.X=point.X*this.paintCanvas.ActualWidth;
 				point.Y=point.Y*this.paintCanvas.ActualHeight;
 			}
+			// Stored before the hue slider moves, so its ValueChanged handler rebuilds the colour
+			// at the new marker position.
+			this.colorSliderPosition=point;
+			if(this.spectrumSlider != null)
+				this.spectrumSlider.Value=360-hsv.Hue;
 			this.SetColorSliderPosition(point);
 		}
         
@@ -241,7 +244,7 @@ namespace VELDATIX.Controls {
 			set {
 				// ColorConverter throws on text it cannot parse. The hex box's Return handler
 				// catches this and shows the message.
-				this.DeterminedColor_Changed((Color)ColorConverter.ConvertFromString(value));
+				this.DeterminedColor=(Color)ColorConverter.ConvertFromString(value);
 			}
 		}
 

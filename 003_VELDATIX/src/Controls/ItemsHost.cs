@@ -117,9 +117,9 @@ namespace VELDATIX.Controls
             _ShowFewerButtonsMenuItem = this.GetTemplateChild("_ShowFewerButtonsMenuItem") as MenuItem;
 
             if (_ShowMoreButtonsMenuItem != null)
-                _ShowMoreButtonsMenuItem.Icon = new Image() { Source = BitmapFrame.Create(new Uri("/VELDATIX.Controls;component/Themes/Images/ExpandDropDown_8x.png", UriKind.Relative)) };
+                _ShowMoreButtonsMenuItem.Icon = new Image() { Source = BitmapFrame.Create(new Uri("pack://application:,,,/VELDATIX.Controls;component/Themes/Images/ExpandDropDown_8x.png", UriKind.Absolute)) };
             if (_ShowFewerButtonsMenuItem != null)
-                _ShowFewerButtonsMenuItem.Icon = new Image() { Source = BitmapFrame.Create(new Uri("/VELDATIX.Controls;component/Themes/Images/CollapseDropDown_8x.png", UriKind.Relative)) };
+                _ShowFewerButtonsMenuItem.Icon = new Image() { Source = BitmapFrame.Create(new Uri("pack://application:,,,/VELDATIX.Controls;component/Themes/Images/CollapseDropDown_8x.png", UriKind.Absolute)) };
 
             SetMoreLessMenuEnabled();
         }
