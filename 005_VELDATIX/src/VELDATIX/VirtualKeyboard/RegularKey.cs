@@ -95,12 +95,12 @@ namespace VELDATIX.VirtualKeyboard
             AlterCase = texts.ThirdText;
             CapitalCase = texts.FourthText;
 
-            // Order matters: AltGr without Shift gives the upper-cased AltGr text, Shift without
-            // AltGr gives the upper text, and Shift together with AltGr falls through to the plain
+            // Order matters: AltGr without Shift gives the AltGr text, Shift without AltGr gives
+            // the upper text, and Shift together with AltGr falls through to the upper-cased
             // AltGr text.
             if (!VirtualKeyboard.ShiftLocked && VirtualKeyboard.AltGrLocked)
             {
-                CurrentCase = AlterCase.ToUpper();
+                CurrentCase = AlterCase;
                 return;
             }
             if (VirtualKeyboard.ShiftLocked && !VirtualKeyboard.AltGrLocked)
@@ -110,7 +110,7 @@ namespace VELDATIX.VirtualKeyboard
             }
             if (VirtualKeyboard.AltGrLocked)
             {
-                CurrentCase = AlterCase;
+                CurrentCase = AlterCase.ToUpper();
                 return;
             }
             // Caps Lock is only looked at when neither Shift nor AltGr is locked.

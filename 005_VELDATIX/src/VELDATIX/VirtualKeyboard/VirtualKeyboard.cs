@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
+using System.Windows.Threading;
 using KeyboardInterop;
 
 namespace VELDATIX.VirtualKeyboard
@@ -77,6 +78,9 @@ namespace VELDATIX.VirtualKeyboard
         {
             key.Send(CanUnlockSpecialKey);
             UpdateKeys();
+            // Caps and Num Lock change state only once the thread has taken the sent input from
+            // its queue, so the keys are refreshed again after the input has been processed.
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(UpdateKeys));
             if (KeyPressed != null)
             {
                 KeyPressed(this, new VeldatixKeyEventArgs(key));
