@@ -139,7 +139,7 @@ namespace VELDATIX.VirtualKeyboard.Samples.VS2010.CS
 	                    return tem;
 	                }
 	            }
-	            DataTemplate dtem = container.FindResource(key) as DataTemplate;
+	            DataTemplate dtem = container.TryFindResource(key) as DataTemplate;
 	            if (dtem != null)
 	            {
 	                return dtem;

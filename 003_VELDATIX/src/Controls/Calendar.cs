@@ -234,12 +234,16 @@ namespace VELDATIX.Controls
                 {
                     // Both ends are read before Clear. Clearing raises CollectionChanged, whose
                     // handler calls UnselectAll and wipes the IsExpanded flags these methods scan.
-                    // With nothing selected they return 0 and the last index.
                     Int32 currentMin = calendar.GetMinimumSelectedIndex();
                     Int32 currentMax = calendar.GetMaximumSelectedIndex();
                     // IndexOf matches by reference, which holds because the cells are never
                     // replaced.
                     Int32 selectedIndex = calendar.Items.IndexOf(selectedItem);
+                    // With no cell marked, the clicked day is the anchor and the click selects it.
+                    if (calendar.GetSelectedDaysCount() == 0)
+                    {
+                        currentMin = currentMax = selectedIndex;
+                    }
                     calendar.SelectedDates.Clear();
 
                     // The click is compared with the anchor: the maximum of a backward range,

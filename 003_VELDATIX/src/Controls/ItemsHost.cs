@@ -389,6 +389,8 @@ namespace VELDATIX.Controls
                 movedPaneItem.HeaderVisible = Visibility.Visible;
                 updatedPaneItems.Add(movedPaneItem);
                 _TrayElementList.RemoveAt(_TrayElementList.Count - 1);
+                // The tray lets go of the element before the main list takes it.
+                TrayElementList = ReversedCollection(_TrayElementList);
             }
             else if (mode == ShowMode.Fewer && updatedPaneItems.Count > 0)
             {
@@ -401,6 +403,9 @@ namespace VELDATIX.Controls
             // Once ItemsSource is set, Items is read-only, so every move copies it and assigns a
             // fresh collection.
             ItemsSource = updatedPaneItems;
+            // The tray shows the element that Fewer moved there, now that the main list has let go
+            // of it.
+            TrayElementList = ReversedCollection(_TrayElementList);
 
             SetMoreLessMenuEnabled();
         }

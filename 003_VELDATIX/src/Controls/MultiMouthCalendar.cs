@@ -145,10 +145,11 @@ namespace VELDATIX.Controls
                 Calendar c = m.UGrid.Children[i] as Calendar;
                 if (c.SelectedDays.Count > 0)
                 {
-                    // Saved days are keyed by the exact DateTime, so a month is found again only
-                    // when a child's CurrentMonth equals the stored value.
-                    if (m.selectedDays.ContainsKey(c.CurrentMonth)) m.selectedDays.Remove(c.CurrentMonth);
-                    m.selectedDays.Add(c.CurrentMonth, c.SelectedDays);
+                    // Saved days are keyed by the first of the month, because paging clamps the
+                    // day: 31 January pages to 28 February and back to 28 January.
+                    DateTime month = new DateTime(c.CurrentMonth.Year, c.CurrentMonth.Month, 1);
+                    if (m.selectedDays.ContainsKey(month)) m.selectedDays.Remove(month);
+                    m.selectedDays.Add(month, c.SelectedDays);
                 }               
                 c.UnselectAll();
                 // Child i always shows CurrentMonth plus i months.
@@ -157,9 +158,10 @@ namespace VELDATIX.Controls
             for (int i = 0; i < m.UGrid.Children.Count; i++)
             {
                 Calendar c = m.UGrid.Children[i] as Calendar;                
-                if (m.selectedDays.ContainsKey(c.CurrentMonth))
+                DateTime month = new DateTime(c.CurrentMonth.Year, c.CurrentMonth.Month, 1);
+                if (m.selectedDays.ContainsKey(month))
                 {
-                    foreach (int day in m.selectedDays[c.CurrentMonth])
+                    foreach (int day in m.selectedDays[month])
                         c.SelectDay(day);
                 }
             }

@@ -108,10 +108,14 @@ namespace VELDATIX.Controls
             base.OnApplyTemplate();
             paneInfo = this.GetTemplateChild("PART__PaneInfo") as Popup;
             // GetWindow returns null while the control is not yet in a window; the handler is then
-            // not attached, and clicks elsewhere never close the popup.
+            // not attached, and clicks elsewhere never close the popup. A template applied again
+            // removes the handler first, so it is attached once.
             Window w = Window.GetWindow(this);
             if (w != null)
+            {
+                Mouse.RemoveMouseDownHandler(w, new MouseButtonEventHandler(OnMouseDown));
                 Mouse.AddMouseDownHandler(w, new MouseButtonEventHandler(OnMouseDown));
+            }
         }
 
         /// <summary>
