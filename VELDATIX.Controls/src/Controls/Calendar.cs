@@ -192,14 +192,13 @@ namespace VELDATIX.Controls
             {
                 ViewState item = new ViewState();
                 item.Caption = dayToAdd.Day.ToString();
-                item.LastUpdated = dayToAdd;
+                item.Date = dayToAdd;
                 // Comparing only the month number works because 42 consecutive days never cover
                 // the same month number twice.
-                item.IsReady = dayToAdd.Month == CurrentMonth.Month;
-                item.IsActive = dayToAdd.Date == DateTime.Now.Date;
-                // IsExpanded is the per-cell selection flag. Today starts marked, in line with the
-                // SelectedDate default.
-                item.IsExpanded = item.IsActive;
+                item.IsInCurrentMonth = dayToAdd.Month == CurrentMonth.Month;
+                item.IsToday = dayToAdd.Date == DateTime.Now.Date;
+                // Today starts selected, in line with the SelectedDate default.
+                item.IsSelected = item.IsToday;
                 Items.Add(item);
                 dayToAdd = dayToAdd.AddDays(1);
             }
@@ -233,7 +232,7 @@ namespace VELDATIX.Controls
                 if (calendar.MultiSelectEnabled && (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift)))
                 {
                     // Both ends are read before Clear. Clearing raises CollectionChanged, whose
-                    // handler calls UnselectAll and wipes the IsExpanded flags these methods scan.
+                    // handler calls UnselectAll and wipes the IsSelected flags these methods scan.
                     Int32 currentMin = calendar.GetMinimumSelectedIndex();
                     Int32 currentMax = calendar.GetMaximumSelectedIndex();
                     // IndexOf matches by reference, which holds because the cells are never
@@ -266,7 +265,7 @@ namespace VELDATIX.Controls
                             {
                                 break;
                             }
-                            calendar.SelectedDates.Add(((ViewState)(calendar.Items[i])).LastUpdated);
+                            calendar.SelectedDates.Add(((ViewState)(calendar.Items[i])).Date);
                         }
                     }
                     else
@@ -282,7 +281,7 @@ namespace VELDATIX.Controls
                             {
                                 break;
                             }
-                            calendar.SelectedDates.Add(((ViewState)(calendar.Items[i])).LastUpdated);
+                            calendar.SelectedDates.Add(((ViewState)(calendar.Items[i])).Date);
                         }
                     }
                 }
@@ -291,15 +290,15 @@ namespace VELDATIX.Controls
                     // Adding is refused once fourteen cells are marked, but removing a marked day
                     // is always allowed. The count comes from the cell flags, not from
                     // SelectedDates.
-                    if (calendar.GetSelectedDaysCount() < 14 || selectedItem.IsExpanded)
+                    if (calendar.GetSelectedDaysCount() < 14 || selectedItem.IsSelected)
                     {
-                        if (selectedItem.IsExpanded)
+                        if (selectedItem.IsSelected)
                         {
-                            calendar.SelectedDates.Remove(selectedItem.LastUpdated);
+                            calendar.SelectedDates.Remove(selectedItem.Date);
                         }
                         else
                         {
-                            calendar.SelectedDates.Add(selectedItem.LastUpdated);
+                            calendar.SelectedDates.Add(selectedItem.Date);
                         }
                     }
                 }
@@ -310,11 +309,11 @@ namespace VELDATIX.Controls
                     if (calendar.MultiSelectEnabled)
                     {
                         calendar.SelectedDates.Clear();
-                        calendar.SelectedDates.Add(selectedItem.LastUpdated);
+                        calendar.SelectedDates.Add(selectedItem.Date);
                     }
                     else
                     {
-                        calendar.SelectedDate = selectedItem.LastUpdated;
+                        calendar.SelectedDate = selectedItem.Date;
                     }
                     // Ends any Shift range, so the next Shift-click anchors on this day.
                     calendar._selectionDirection = 0;
@@ -335,7 +334,7 @@ namespace VELDATIX.Controls
         }
 
         /// <summary>
-        /// The 42 cells are reused in place, so their count and order stay fixed. IsExpanded is
+        /// The 42 cells are reused in place, so their count and order stay fixed. IsSelected is
         /// left untouched here, and callers re-mark the selection afterwards.
         /// </summary>
         private static void OnCurrentMonthChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
@@ -346,13 +345,13 @@ namespace VELDATIX.Controls
             foreach (ViewState item in calendar.Items)
             {
                 item.Caption = dayToAdd.Day.ToString();
-                item.LastUpdated = dayToAdd;
-                item.IsReady = dayToAdd.Month == calendar.CurrentMonth.Month;
+                item.Date = dayToAdd;
+                item.IsInCurrentMonth = dayToAdd.Month == calendar.CurrentMonth.Month;
                 // Out-of-month cells receive the visibility value, and only here, so a change to
                 // VisibilityOutOfMontheDays shows on the next month change; the month's own days
                 // are shown again even where the cell was hidden for the previous month.
-                item.PanelVisibility = item.IsReady ? Visibility.Visible : calendar.VisibilityOutOfMontheDays;
-                item.IsActive = dayToAdd.Date == DateTime.Now.Date;
+                item.PanelVisibility = item.IsInCurrentMonth ? Visibility.Visible : calendar.VisibilityOutOfMontheDays;
+                item.IsToday = dayToAdd.Date == DateTime.Now.Date;
                 dayToAdd = dayToAdd.AddDays(1);
             }
 
@@ -391,7 +390,7 @@ namespace VELDATIX.Controls
                 ViewState d = GetDayLabel(SelectedDates[0]);
                 if (d != null)
                 {
-                    d.IsExpanded = true;
+                    d.IsSelected = true;
                 }
             }
             else
@@ -403,7 +402,7 @@ namespace VELDATIX.Controls
                     ViewState d = GetDayLabel(dateItem);
                     if (d != null)
                     {
-                        d.IsExpanded = true;
+                        d.IsSelected = true;
                     }
                 }
             }
@@ -470,7 +469,7 @@ namespace VELDATIX.Controls
                 ObservableCollection<Int32> intSelectedDays = new ObservableCollection<Int32>();
                 foreach (ViewState item in Items)
                 {
-                    if (item.IsExpanded) intSelectedDays.Add(item.LastUpdated.Day);
+                    if (item.IsSelected) intSelectedDays.Add(item.Date.Day);
                 }
                 return intSelectedDays;
             }
@@ -541,7 +540,7 @@ namespace VELDATIX.Controls
             Int32 retValue = 0;
             foreach (ViewState item in Items)
             {
-                if (item.IsExpanded)
+                if (item.IsSelected)
                 {
                     retValue++;
                 }
@@ -553,7 +552,7 @@ namespace VELDATIX.Controls
         {
             for (Int32 i = 0; i < Items.Count; i++)
             {
-                if (((ViewState)Items[i]).IsExpanded)
+                if (((ViewState)Items[i]).IsSelected)
                 {
                     return i;
                 }
@@ -565,7 +564,7 @@ namespace VELDATIX.Controls
         {
             for (Int32 i = Items.Count - 1; i >= 0; i--)
             {
-                if (((ViewState)Items[i]).IsExpanded)
+                if (((ViewState)Items[i]).IsSelected)
                 {
                     return i;
                 }
@@ -577,7 +576,7 @@ namespace VELDATIX.Controls
         {
             foreach (ViewState item in Items)
             {
-                if (item.LastUpdated.Date == value.Date)
+                if (item.Date.Date == value.Date)
                 {
                     return item;
                 }
@@ -593,7 +592,7 @@ namespace VELDATIX.Controls
         {
             foreach (ViewState item in Items)
             {
-                item.IsExpanded = false;
+                item.IsSelected = false;
             }
         }
 
@@ -605,8 +604,8 @@ namespace VELDATIX.Controls
         {
             foreach (ViewState item in Items)
             {
-                if (item.LastUpdated.Day == value)
-                    item.IsExpanded = true;
+                if (item.Date.Day == value)
+                    item.IsSelected = true;
             }
         }
 
@@ -661,7 +660,7 @@ namespace VELDATIX.Controls
                 ViewState d = sender.GetDayLabel(sender.SelectedDate);
                 if (d != null)
                 {
-                    d.IsExpanded = true;
+                    d.IsSelected = true;
                 }
             }
         }
@@ -687,7 +686,7 @@ namespace VELDATIX.Controls
                 ViewState d = sender.GetDayLabel(sender.SelectedDate);
                 if (d != null)
                 {
-                    d.IsExpanded = true;
+                    d.IsSelected = true;
                 }
             }
         }
@@ -706,7 +705,7 @@ namespace VELDATIX.Controls
             ViewState d = GetDayLabel(SelectedDate);
             if (d != null)
             {
-                d.IsExpanded = true;
+                d.IsSelected = true;
             }
             RoutedEventArgs args = new RoutedEventArgs(SelectionChangedEvent);
             RaiseEvent(args);

@@ -18,8 +18,8 @@ namespace VELDATIX.Controls
         /// </summary>
         public event EventHandler UpdateColor = null;
 
-        private Brush _mouseDownBorderColor = Brushes.Orange;
-        private Brush _mouseOverBorderColor = Brushes.Teal;
+        private Brush _mouseOverBorderColor = Brushes.Orange;
+        private Brush _normalBorderColor = Brushes.Teal;
 
         private TextBlock _currentColorTextBlock = null;
 
@@ -127,13 +127,13 @@ namespace VELDATIX.Controls
 		/// </summary>
 		void ColorRectangle_MouseLeave(object sender, MouseEventArgs e)
         {
-            (sender as Rectangle).Stroke = _mouseOverBorderColor;
+            (sender as Rectangle).Stroke = _normalBorderColor;
             (sender as Rectangle).StrokeThickness = 1;
         }
 
 		void ColorRectangle_MouseEnter(object sender, MouseEventArgs e)
         {
-            (sender as Rectangle).Stroke = _mouseDownBorderColor;
+            (sender as Rectangle).Stroke = _mouseOverBorderColor;
             (sender as Rectangle).StrokeThickness = 2;
         }
 

@@ -103,9 +103,9 @@ namespace VELDATIX.Controls
         /// <summary>
         /// Command to previous mouths
         /// </summary>
-        private static void OnPrevMonth(object e, ExecutedRoutedEventArgs as1)
+        private static void OnPrevMonth(object sender, ExecutedRoutedEventArgs e)
         {
-            MultiMouthCalendar m = (MultiMouthCalendar)e;
+            MultiMouthCalendar m = (MultiMouthCalendar)sender;
             // Goes through the property so that OnCurrentMonthChanged saves and restores the
             // selected days.
             m.CurrentMonth = m.CurrentMonth.AddMonths(-1);
@@ -114,27 +114,27 @@ namespace VELDATIX.Controls
         /// <summary>
         /// Command to next mouths
         /// </summary>
-        private static void OnNextMonth(object e, ExecutedRoutedEventArgs as1)
+        private static void OnNextMonth(object sender, ExecutedRoutedEventArgs e)
         {
-            MultiMouthCalendar m = (MultiMouthCalendar)e;
+            MultiMouthCalendar m = (MultiMouthCalendar)sender;
             m.CurrentMonth = m.CurrentMonth.AddMonths(1);
         }
 
         /// <summary>
         /// Called when CountMonth changed
         /// </summary>
-        private static void OnCountMonthChanged(DependencyObject e, DependencyPropertyChangedEventArgs as1)
+        private static void OnCountMonthChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            MultiMouthCalendar m = (MultiMouthCalendar)e;
-            m.Init((int)as1.NewValue);
+            MultiMouthCalendar m = (MultiMouthCalendar)sender;
+            m.Init((int)e.NewValue);
         }
 
         /// <summary>
         /// Called then CurrentMonth changed
         /// </summary>
-        private static void OnCurrentMonthChanged(DependencyObject e, DependencyPropertyChangedEventArgs as1)
+        private static void OnCurrentMonthChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            MultiMouthCalendar m = (MultiMouthCalendar)e;
+            MultiMouthCalendar m = (MultiMouthCalendar)sender;
             if (m.UGrid == null) return;
             // Two passes are needed. Paging forward one month moves child 0 onto child 1's old
             // month, whose days are saved only when i reaches 1, so restoring in the same pass
@@ -179,7 +179,7 @@ namespace VELDATIX.Controls
             // At most four calendars per row. Example: 6 months give 4 columns and 2 rows; 3
             // months give 3 columns and 1 row.
             UGrid.Columns = count > 4 ? 4 : count;
-            UGrid.Rows = (int)Math.Ceiling((double)count / (double)4);
+            UGrid.Rows = (int)Math.Ceiling((double)count / 4);
             for (int i = 0; i < count; i++)
             {
                 Calendar c = new Calendar();

@@ -204,7 +204,7 @@ namespace VELDATIX.Controls
         /// <summary>
         /// Called when mouse down
         /// </summary>
-        private void OnMouseDown(object e, MouseButtonEventArgs as1)
+        private void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             // This handler can only close the popup, never open it.
             if (paneInfo != null && paneInfo.IsOpen)
@@ -214,7 +214,7 @@ namespace VELDATIX.Controls
                 // closes the popup; (50, 40) keeps it open.
                 Rect r = new Rect(paneInfo.Child.RenderSize);
                 // Requires an open popup to have a Child.
-                Point p = as1.GetPosition(paneInfo.Child);
+                Point p = e.GetPosition(paneInfo.Child);
                 paneInfo.IsOpen = r.Contains(p);
             }
             

@@ -22,36 +22,36 @@ internal class ViewState : DependencyObject {
         set { SetValue(CaptionProperty, value); }
     }
 
-    public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register(StringResources.StringTable.GetString(3938), typeof (bool), typeof (ViewState),
+    public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register(StringResources.StringTable.GetString(3938), typeof (bool), typeof (ViewState),
         new UIPropertyMetadata(false));
 
-    public bool IsExpanded {
-        get { return (bool) GetValue(IsExpandedProperty); }
-        set { SetValue(IsExpandedProperty, value); }
+    public bool IsSelected {
+        get { return (bool) GetValue(IsSelectedProperty); }
+        set { SetValue(IsSelectedProperty, value); }
     }
 
-    public static readonly DependencyProperty IsActiveProperty = DependencyProperty.Register(StringResources.StringTable.GetString(3962), typeof (bool), typeof (ViewState),
+    public static readonly DependencyProperty IsTodayProperty = DependencyProperty.Register(StringResources.StringTable.GetString(3962), typeof (bool), typeof (ViewState),
         new UIPropertyMetadata(false));
 
-    public bool IsActive {
-        get { return (bool) GetValue(IsActiveProperty); }
-        set { SetValue(IsActiveProperty, value); }
+    public bool IsToday {
+        get { return (bool) GetValue(IsTodayProperty); }
+        set { SetValue(IsTodayProperty, value); }
     }
 
-    public static readonly DependencyProperty IsReadyProperty = DependencyProperty.Register(StringResources.StringTable.GetString(3984), typeof (bool), typeof (ViewState),
+    public static readonly DependencyProperty IsInCurrentMonthProperty = DependencyProperty.Register(StringResources.StringTable.GetString(3984), typeof (bool), typeof (ViewState),
         new UIPropertyMetadata(true));
 
-    public bool IsReady {
-        get { return (bool) GetValue(IsReadyProperty); }
-        set { SetValue(IsReadyProperty, value); }
+    public bool IsInCurrentMonth {
+        get { return (bool) GetValue(IsInCurrentMonthProperty); }
+        set { SetValue(IsInCurrentMonthProperty, value); }
     }
 
-    public static readonly DependencyProperty LastUpdatedProperty = DependencyProperty.Register(StringResources.StringTable.GetString(4020), typeof (DateTime), typeof (ViewState),
+    public static readonly DependencyProperty DateProperty = DependencyProperty.Register(StringResources.StringTable.GetString(4020), typeof (DateTime), typeof (ViewState),
         new UIPropertyMetadata(DateTime.Now));
 
-    public DateTime LastUpdated {
-        get { return (DateTime) GetValue(LastUpdatedProperty); }
-        set { SetValue(LastUpdatedProperty, value); }
+    public DateTime Date {
+        get { return (DateTime) GetValue(DateProperty); }
+        set { SetValue(DateProperty, value); }
     }
 
     public static readonly DependencyProperty PanelVisibilityProperty = DependencyProperty.Register(StringResources.StringTable.GetString(4038), typeof (Visibility), typeof (ViewState),
@@ -67,9 +67,9 @@ internal class ViewState : DependencyObject {
     // The registered property names are hidden, so a binding by name finds no dependency property
     // and gets no change notice; templates bind through these paths to the fields themselves.
     public static readonly PropertyPath CaptionPath = new PropertyPath(CaptionProperty);
-    public static readonly PropertyPath IsExpandedPath = new PropertyPath(IsExpandedProperty);
-    public static readonly PropertyPath IsActivePath = new PropertyPath(IsActiveProperty);
-    public static readonly PropertyPath IsReadyPath = new PropertyPath(IsReadyProperty);
+    public static readonly PropertyPath IsSelectedPath = new PropertyPath(IsSelectedProperty);
+    public static readonly PropertyPath IsTodayPath = new PropertyPath(IsTodayProperty);
+    public static readonly PropertyPath IsInCurrentMonthPath = new PropertyPath(IsInCurrentMonthProperty);
     public static readonly PropertyPath PanelVisibilityPath = new PropertyPath(PanelVisibilityProperty);
 #endregion BindingPaths
 }}
