@@ -11,13 +11,13 @@ namespace KeyboardInterop
 	/// </summary>
 	internal static class Win32Call
 	{
-		private const Byte VK_SHIFT = 16;
+		internal const Byte VK_SHIFT = 16;
 		private const Byte VK_CONTROL = 17;
 		private const Byte VK_MENU = 18;
-		private const Byte VK_CAPITAL = 20;
-		private const Byte VK_NUMLOCK = 144;
+		internal const Byte VK_CAPITAL = 20;
+		internal const Byte VK_NUMLOCK = 144;
 		private const Byte VK_SCROLL = 145;
-		private const Byte VK_RMENU = 165;
+		internal const Byte VK_RMENU = 165;
 
 		private const UInt32 KEYEVENTF_EXTENDEDKEY = 1;
 		private const UInt32 KEYEVENTF_KEYUP = 2;
@@ -144,17 +144,17 @@ namespace KeyboardInterop
 		{
 			IntPtr layout = CurrentLayout();
 			StringSet texts = new StringSet();
-			texts.FirstText = KeyText(vk, layout, VK_SHIFT);
-			texts.SecondText = KeyText(vk, layout);
-			texts.ThirdText = KeyText(vk, layout, VK_CONTROL, VK_MENU);
-			texts.FourthText = KeyText(vk, layout, VK_CAPITAL);
+			texts.UpperCase = KeyText(vk, layout, VK_SHIFT);
+			texts.LowerCase = KeyText(vk, layout);
+			texts.AlterCase = KeyText(vk, layout, VK_CONTROL, VK_MENU);
+			texts.CapitalCase = KeyText(vk, layout, VK_CAPITAL);
 			return texts;
 		}
 
 		/// <summary>
 		/// Returns the short name of the current input language, e.g. "EN".
 		/// </summary>
-		internal static String MystrToVirtualKey()
+		internal static String GetLanguageName()
 		{
 			// The low word of a keyboard layout handle is its language id.
 			Int32 languageId = (Int32)(CurrentLayout().ToInt64() & 0xFFFF);

@@ -1,5 +1,3 @@
-using System.Dynamic;
-
 namespace Records
 {
     /// <summary>
@@ -8,9 +6,9 @@ namespace Records
     /// </summary>
     internal struct StringSet
     {
-        public string FirstText;
-        public string SecondText;
-        public string ThirdText;
-        public string FourthText;
+        public string UpperCase;
+        public string LowerCase;
+        public string AlterCase;
+        public string CapitalCase;
     }
 }

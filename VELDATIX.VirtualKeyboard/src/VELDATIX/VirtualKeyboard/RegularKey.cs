@@ -90,10 +90,10 @@ namespace VELDATIX.VirtualKeyboard
         internal override void UpdateKey()
         {
             Records.StringSet texts = KeyboardInterop.Win32Call.GetVirtualKeyInfo((byte)this.virtualKey);
-            UpperCase = texts.FirstText;
-            LowerCase = texts.SecondText;
-            AlterCase = texts.ThirdText;
-            CapitalCase = texts.FourthText;
+            UpperCase = texts.UpperCase;
+            LowerCase = texts.LowerCase;
+            AlterCase = texts.AlterCase;
+            CapitalCase = texts.CapitalCase;
 
             // Order matters: AltGr without Shift gives the AltGr text, Shift without AltGr gives
             // the upper text, and Shift together with AltGr falls through to the upper-cased
@@ -328,7 +328,7 @@ namespace VELDATIX.VirtualKeyboard
             // constructor.
             if (VirtualKey == 0)
             {
-                Content = KeyboardInterop.Win32Call.MystrToVirtualKey();
+                Content = KeyboardInterop.Win32Call.GetLanguageName();
             }
 
         }
@@ -447,7 +447,7 @@ namespace VELDATIX.VirtualKeyboard
                 else if (this.virtualKey.Equals(101))
                     this.NumCase = "NumPadCenter";
                 else
-                    this.NumCase = keyInfo.FirstText;
+                    this.NumCase = keyInfo.UpperCase;
             }
         }
 
@@ -518,10 +518,10 @@ namespace VELDATIX.VirtualKeyboard
         public override void Send(Boolean canUnlockSpecialKey)
         {
             Byte id = (Byte)virtualKey;
-            // When IsLocked(144) reports locked, each navigation id is swapped for the matching id
+            // While Num Lock is on, each navigation id is swapped for the matching id
             // below, e.g. the id named "End" (35) becomes 97; any other id, including 101, is sent
             // unchanged.
-            if (KeyboardInterop.Win32Call.IsLocked(144))
+            if (KeyboardInterop.Win32Call.IsLocked(KeyboardInterop.Win32Call.VK_NUMLOCK))
             {
                 if (virtualKey.Equals(46))
                     id = 110;

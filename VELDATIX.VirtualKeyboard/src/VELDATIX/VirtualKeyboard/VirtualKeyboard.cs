@@ -172,7 +172,7 @@ namespace VELDATIX.VirtualKeyboard
         /// </summary>
         public static Boolean ShiftLocked
         {
-            get { return Win32Call.IsLocked(16); }
+            get { return Win32Call.IsLocked(Win32Call.VK_SHIFT); }
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace VELDATIX.VirtualKeyboard
         /// </summary>
         public static Boolean AltGrLocked
         {
-            get { return Win32Call.IsLocked(165); }
+            get { return Win32Call.IsLocked(Win32Call.VK_RMENU); }
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace VELDATIX.VirtualKeyboard
         /// </summary>
         public static Boolean CapsLocked
         {
-            get { return Win32Call.IsLocked(20); }
+            get { return Win32Call.IsLocked(Win32Call.VK_CAPITAL); }
         }
 
         /// <summary>
